@@ -296,7 +296,7 @@ namespace DaldaTra.Controls.torvoTra
             lvwTarget.SelectedItems.Clear();
 
             // adjust target insert point if target is same as source list
-            if (intTargetIndex > intInsertAt)
+            if (lvwSource == lvwTarget && intTargetIndex > intInsertAt)
             {
                 // Removing a source item above the drop point shifts the target item up by one.
                 // For example, moving the item at 1 onto the item at 4 inside lvwSelected removes
@@ -383,8 +383,8 @@ namespace DaldaTra.Controls.torvoTra
         }
 
         /// <summary>
-        /// cmdOK has DialogResult OK set in the designer, so a click would close the dialog; each
-        /// failure path below sets DialogResult to None to keep it open.
+        /// cmdOK has no DialogResult of its own: the dialog closes only when the last line sets OK,
+        /// and each failure path below returns with DialogResult None to keep it open.
         /// </summary>
         private void cmdOK_Click(Object sender, System.EventArgs e)
         {
@@ -446,13 +446,12 @@ namespace DaldaTra.Controls.torvoTra
             // using list index as display order
             // ********************************************
 
-            _dgv.Columns.Clear();
-
-            // The columns were cleared above, so the same column objects held in each item's Tag
-            // can be added back; a column can belong to only one grid at a time. Visible columns
-            // get display positions in list order starting at 0.
+            // Each column is taken out right before it is added back, so the same column object
+            // held in the item's Tag can be added again; a column can belong to only one grid at a
+            // time. Visible columns get display positions in list order starting at 0.
             for (int intCounter = 0; intCounter < lvwSelected.Items.Count; intCounter += 1)
             {
+                _dgv.Columns.Remove((System.Windows.Forms.DataGridViewColumn)lvwSelected.Items[intCounter].Tag);
                 _dgv.Columns.Add((System.Windows.Forms.DataGridViewColumn)lvwSelected.Items[intCounter].Tag);
                 _dgv.Columns[_dgv.Columns.Count - 1].Visible = true;
                 _dgv.Columns[_dgv.Columns.Count - 1].DisplayIndex = intCounter;
@@ -460,6 +459,7 @@ namespace DaldaTra.Controls.torvoTra
 
             for (int intCounter = 0; intCounter < lvwUnselected.Items.Count; intCounter += 1)
             {
+                _dgv.Columns.Remove((System.Windows.Forms.DataGridViewColumn)lvwUnselected.Items[intCounter].Tag);
                 _dgv.Columns.Add((System.Windows.Forms.DataGridViewColumn)lvwUnselected.Items[intCounter].Tag);
                 _dgv.Columns[_dgv.Columns.Count - 1].Visible = false;
                 _dgv.Columns[_dgv.Columns.Count - 1].DisplayIndex = intCounter;
@@ -1141,7 +1141,6 @@ namespace DaldaTra.Controls.torvoTra
             // cmdOK
             // 
             this.cmdOK.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right));
-            this.cmdOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.cmdOK.Font = new System.Drawing.Font("Verdana", 8.25F);
             this.cmdOK.Location = new System.Drawing.Point(372, 487);
             this.cmdOK.Name = "cmdOK";

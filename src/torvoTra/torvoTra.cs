@@ -717,8 +717,8 @@ namespace DaldaTra.Controls.torvoTra
 
         public void usrResetColumnOrder()
         {
-            // The grid columns are collected in the DataTable's column order and re-added. Columns
-            // that are not in the table are dropped by the Clear.
+            // The grid columns are collected in the DataTable's column order, and each is taken
+            // out and added back in that order.
             Dictionary<string, DataGridViewColumn> columns =
                 new Dictionary<string, DataGridViewColumn>();
 
@@ -731,11 +731,10 @@ namespace DaldaTra.Controls.torvoTra
                     Columns[table.Columns[c].ColumnName]);
             }
 
-            Columns.Clear();
-
             c = 0;
             foreach(KeyValuePair<string, DataGridViewColumn> column in columns)
             {
+                Columns.Remove(column.Value);
                 column.Value.Visible = true;
                 // Display indexes are set in table order before each column is added back, and
                 // every column becomes visible.
