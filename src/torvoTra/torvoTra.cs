@@ -458,7 +458,7 @@ namespace DaldaTra.Controls.torvoTra
                         if (width > maxWidth)
                             width = maxWidth;
 
-                        Columns[c].Width = (int)width;
+                        Columns[dataSource.Columns[c].ColumnName].Width = (int)width;
                     }
 
                     // limit the size of any individual column
@@ -572,7 +572,7 @@ namespace DaldaTra.Controls.torvoTra
 
             DataTable table = DataSource;
 
-            Type type = table.Columns[CurrentCell.ColumnIndex].DataType;
+            Type type = table.Columns[Columns[CurrentCell.ColumnIndex].DataPropertyName].DataType;
             object value = CurrentCell.Value;
             // The filter names the column by its header text, so this only works where the header
             // matches the data column name.
@@ -641,8 +641,7 @@ namespace DaldaTra.Controls.torvoTra
                 if (DataSource == null)
                     return false;
 
-                // This returns true when no filter is set.
-                return DataSource.DefaultView.RowFilter.Length == 0;
+                return DataSource.DefaultView.RowFilter.Length != 0;
             }
         }
 
@@ -1067,7 +1066,7 @@ namespace DaldaTra.Controls.torvoTra
                                 // This adds blank space for the previous column to sb3, the prefix
                                 // used by extra lines. Only a column with a width above zero
                                 // counts, so a hidden column leaves no gap.
-                                for (int d = c - cMin; d >= 0; d--)
+                                for (int d = c - cMin - 1; d >= 0; d--)
                                 {
                                     if (colWidths[d] > 0)
                                     {
@@ -2439,10 +2438,10 @@ namespace DaldaTra.Controls.torvoTra
 
                 DataTable dataTable = DataSource;
 
-                // Column types are looked up in the DataTable by grid column index. This assumes
-                // grid and table columns share the same indexes.
+                // Column types are looked up in the DataTable by the grid column's data property
+                // name, since the grid's columns may have been reordered.
                 for (int x = 0; x < colDataTypes.Length; x++)
-                    colDataTypes[x] = dataTable.Columns[colInd[x]].DataType.ToString();
+                    colDataTypes[x] = dataTable.Columns[Columns[colInd[x]].DataPropertyName].DataType.ToString();
 
                 // create field rows
 
