@@ -30,6 +30,12 @@ namespace Example
             torvoTra grid = new torvoTra();
             form.Controls.Add(grid);
             grid.ApplyDefaultSettings();
+            // NotSortable columns let Shift+Space and a header click select a column. Set as each
+            // column is added, since Mono makes the columns again when the form is shown.
+            grid.ColumnAdded += delegate(object sender, DataGridViewColumnEventArgs e)
+            {
+                e.Column.SortMode = DataGridViewColumnSortMode.NotSortable;
+            };
             grid.DataSource = table;
 
             grid.Find += grid.usrFind;
