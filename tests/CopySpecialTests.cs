@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text;
 using System.Windows.Forms;
 using DaldaTra.Controls.torvoTra;
 using Xunit;
@@ -82,7 +83,7 @@ namespace TorvoTraTests
         public void HtmlEscapesTextSharesStylesAndUsesTheClipboardHtmlFormat()
         {
             DataTable t = Host.People();
-            t.Rows[0][0] = "<b>&";
+            t.Rows[0][0] = "<b>&ü";
             using (Host h = new Host(t))
             {
                 h.Select(new[] { 0, 1 }, 0, 1);
@@ -91,14 +92,16 @@ namespace TorvoTraTests
                 string html = Clipboard.GetText();
                 Assert.Contains("font-size:9pt;", html);
                 Assert.Contains("<tr><th>Name</th><th style='text-align:right'>Age</th></tr>", html);
-                Assert.Contains("<td class='style1'>&lt;b&gt;&amp;</td><td class='style2'>36</td>", html);
+                Assert.Contains("<td class='style1'>&lt;b&gt;&amp;ü</td><td class='style2'>36</td>", html);
                 Assert.Contains("<td class='style1'>Grace</td><td class='style2'>45</td>", html);
                 Assert.DoesNotContain("style3", html);
 
                 string format = (string)Clipboard.GetData(DataFormats.Html);
-                Assert.StartsWith("Version:1.0" + Environment.NewLine + "StartHTML:000000101", format);
+                Assert.StartsWith("Version:1.0\r\nStartHTML:000000101", format);
                 Assert.EndsWith(html, format);
-                Assert.Contains("EndHTML:" + (html.Length + 101).ToString("000000000"), format);
+                // The offsets count UTF-8 bytes, so the ü counts twice.
+                Assert.Equal(101, Encoding.UTF8.GetByteCount(format.Substring(0, format.IndexOf("<html>"))));
+                Assert.Contains("EndHTML:" + Encoding.UTF8.GetByteCount(format).ToString("000000000"), format);
             }
         }
     }

@@ -212,20 +212,20 @@ namespace DaldaTra.Controls.torvoTra
 		}
 
 		/// <summary>
-		/// Builds the clipboard HTML header. Its five lines are 13+21+19+25+23 = 101 characters
-		/// with a two-character NewLine, so the HTML always begins at offset 101.
+		/// Builds the clipboard HTML header. Its five lines are 13+21+19+25+23 = 101 bytes with
+		/// CRLF line ends, so the HTML always begins at offset 101. Offsets count UTF-8 bytes.
 		/// </summary>
 		private string BuildClipboardHtmlFormat(string strHTML)
 		{
 			StringBuilder sbClipboardFormat = new StringBuilder(strHTML.Length);
-			// Nine-digit padding keeps the header at 101 characters for any size; e.g. 500
-			// characters of HTML give EndHTML and EndFragment 000000601.
-			string strEndHTMLLength = (strHTML.Length + 101).ToString().PadLeft(9, '0');
-			sbClipboardFormat.Append("Version:1.0" + System.Environment.NewLine);
-			sbClipboardFormat.Append("StartHTML:000000101" + System.Environment.NewLine);
-			sbClipboardFormat.Append("EndHTML:" + strEndHTMLLength + System.Environment.NewLine);
-			sbClipboardFormat.Append("StartFragment:000000101" + System.Environment.NewLine);
-			sbClipboardFormat.Append("EndFragment:" + strEndHTMLLength + System.Environment.NewLine);
+			// Nine-digit padding keeps the header at 101 bytes for any size; e.g. 500 bytes of
+			// HTML give EndHTML and EndFragment 000000601.
+			string strEndHTMLLength = (Encoding.UTF8.GetByteCount(strHTML) + 101).ToString().PadLeft(9, '0');
+			sbClipboardFormat.Append("Version:1.0\r\n");
+			sbClipboardFormat.Append("StartHTML:000000101\r\n");
+			sbClipboardFormat.Append("EndHTML:" + strEndHTMLLength + "\r\n");
+			sbClipboardFormat.Append("StartFragment:000000101\r\n");
+			sbClipboardFormat.Append("EndFragment:" + strEndHTMLLength + "\r\n");
 			sbClipboardFormat.Append(strHTML);
 			return sbClipboardFormat.ToString();
 		}
