@@ -81,6 +81,10 @@ namespace TorvoTraTests
                 h.Grid[2, 1].Selected = true;
                 h.Grid.CopySelectionToClipboard();
                 Assert.Equal("Joined\tName\r\n2020-01-15\tAda\r\n2019-06-01\tGrace \r\n".Replace("\r\n", Environment.NewLine), Clipboard.GetText());
+
+                h.Grid.ClearSelection();
+                h.Grid.CopySelectionToClipboard();
+                Assert.StartsWith("Joined", Clipboard.GetText());
             }
         }
 

@@ -197,8 +197,11 @@ namespace DaldaTra.Controls.torvoTra
 
         public void CopySelectionToClipboard()
         {
-            // A single cell is copied without a header. Any larger selection is copied as its
-            // bounding box with a header line.
+            // With nothing selected nothing is copied. A single cell is copied without a header.
+            // Any larger selection is copied as its bounding box with a header line.
+            if (SelectedCells.Count == 0)
+                return;
+
             if (SelectedCells.Count == 1)
             {
                 Clipboard.SetText(SelectedCells[0].FormattedValue.ToString());
