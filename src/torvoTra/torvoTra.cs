@@ -1498,8 +1498,8 @@ namespace DaldaTra.Controls.torvoTra
 
             // Shift+Space selects the current column and Ctrl+Space selects the current row. Both
             // switch the selection mode first, because a whole column or row can only be selected
-            // in the matching mode.
-            if (keyCode == Keys.Space)
+            // in the matching mode. Without a current cell (an empty grid) Space goes on to the grid.
+            if (keyCode == Keys.Space && CurrentCell != null)
             {
                 if (isShiftPressed)
                 {
