@@ -210,6 +210,8 @@ namespace TorvoTraTests
 
                 Assert.Equal(new[] { "Column", "Record 2" }, Headers(h.Grid.usrPivotSelection(1)));
             }
+            using (Host h = new Host(Host.People().Clone()))
+                Assert.Equal(new[] { "Column" }, Headers(h.Grid.usrPivotSelection(10)));
         }
 
         [Fact]

@@ -1779,8 +1779,9 @@ namespace DaldaTra.Controls.torvoTra
             // determine visible values
             //--------------------------
 
-            int rMin = CurrentCell.RowIndex;
-            int rMax = CurrentCell.RowIndex;
+            // An empty grid has no current cell, and gives the Column column alone below.
+            int rMin = CurrentCell == null ? 0 : CurrentCell.RowIndex;
+            int rMax = CurrentCell == null ? 0 : CurrentCell.RowIndex;
 
             foreach (DataGridViewCell cell in SelectedCells)
             {
