@@ -27,6 +27,8 @@ namespace DaldaTra.Controls.torvoTra
 				);
 			optFixedWidth.Checked = true;
 			chkWrapColumnText.Enabled = true;
+			// The wrap length is used only when wrapping, which starts unchecked.
+			nudFixedWidthWrapLength.Enabled = chkWrapColumnText.Checked;
 			nudFixedWidthWrapLength.Value = 40;
 		}
 
