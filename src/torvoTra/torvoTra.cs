@@ -1781,7 +1781,7 @@ namespace DaldaTra.Controls.torvoTra
 
             // An empty grid has no current cell, and gives the Column column alone below.
             int rMin = CurrentCell == null ? 0 : CurrentCell.RowIndex;
-            int rMax = CurrentCell == null ? 0 : CurrentCell.RowIndex;
+            int rMax = rMin;
 
             foreach (DataGridViewCell cell in SelectedCells)
             {
