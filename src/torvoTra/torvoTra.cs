@@ -1,7 +1,4 @@
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
-#pragma warning disable CS0162 // Unreachable code detected
-#pragma warning disable CS0168 // Variable is declared but never used
-#pragma warning disable CS0219 // Variable is assigned but its value is never used
 
 
 using System;
