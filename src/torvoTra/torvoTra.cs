@@ -330,9 +330,8 @@ namespace DaldaTra.Controls.torvoTra
             if (RowCount == 0)
                 return;
 
-            // Despite its name, the flag tests the Control key: Ctrl adds this column to the
-            // existing sort instead of replacing it.
-            bool isShiftPressed = ((ModifierKeys & Keys.Control)
+            // Ctrl adds this column to the existing sort instead of replacing it.
+            bool isControlPressed = ((ModifierKeys & Keys.Control)
                 == Keys.Control);
 
             string oldSort = DataSource.DefaultView.Sort;
@@ -347,7 +346,7 @@ namespace DaldaTra.Controls.torvoTra
             }
 
             // CurrentCell is used here even when it is null; only RowCount is checked.
-            if (isShiftPressed && oldSort.Length > 0)
+            if (isControlPressed && oldSort.Length > 0)
                 DataSource.DefaultView.Sort = oldSort + string.Format(", [{0}]", Columns[CurrentCell.ColumnIndex].DataPropertyName);
             else
                 DataSource.DefaultView.Sort = string.Format("[{0}]", Columns[CurrentCell.ColumnIndex].DataPropertyName);
@@ -361,7 +360,7 @@ namespace DaldaTra.Controls.torvoTra
             if (RowCount == 0)
                 return;
 
-            bool isShiftPressed = ((ModifierKeys & Keys.Control)
+            bool isControlPressed = ((ModifierKeys & Keys.Control)
                 == Keys.Control);
 
             string oldSort = DataSource.DefaultView.Sort;
@@ -375,7 +374,7 @@ namespace DaldaTra.Controls.torvoTra
                 currentRowIndex = CurrentCell.RowIndex;
             }
 
-            if (isShiftPressed && oldSort.Length > 0)
+            if (isControlPressed && oldSort.Length > 0)
                 DataSource.DefaultView.Sort = oldSort + string.Format(", [{0}] DESC", Columns[CurrentCell.ColumnIndex].DataPropertyName);
             else
                 DataSource.DefaultView.Sort = string.Format("[{0}] DESC", Columns[CurrentCell.ColumnIndex].DataPropertyName);
