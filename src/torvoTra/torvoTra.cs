@@ -429,7 +429,7 @@ namespace DaldaTra.Controls.torvoTra
             {
                 using (Graphics g = Graphics.FromImage(b))
                 {
-                    double width2;
+                    double cellWidth;
                     double width;
 
                     for (int c = 0; c < dataSource.Columns.Count; c++)
@@ -439,11 +439,11 @@ namespace DaldaTra.Controls.torvoTra
 
                         for (int r = 0; r < numberOfRowsToTest; r++)
                         {
-                            width2 = g.MeasureString(dataSource.Rows[r][c].ToString().Trim(),
+                            cellWidth = g.MeasureString(dataSource.Rows[r][c].ToString().Trim(),
                                 Font).Width;
 
-                            if (width2 > width)
-                                width = width2;
+                            if (cellWidth > width)
+                                width = cellWidth;
                         }
 
                         // Date columns get 30 pixels of padding and all others get 10. The result
@@ -812,10 +812,10 @@ namespace DaldaTra.Controls.torvoTra
             //--------------------------------
 
             StringBuilder sb = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
+            StringBuilder horizontalLine = new StringBuilder();
             int currentWidth;
             string value;
-            StringBuilder[] sb4;
+            StringBuilder[] rowLines;
 
             string spacer = new string(' ', columnSpacing);
             string rowNumberFormat = string.Empty;
@@ -941,32 +941,32 @@ namespace DaldaTra.Controls.torvoTra
             //-------------------
 
             if (isRowNumbers)
-                sb2.Append(rowNumberSpacer);
+                horizontalLine.Append(rowNumberSpacer);
 
             if (isColDividers)
-                sb2.Append('+');
+                horizontalLine.Append('+');
 
             for (int c = cMin; c <= cMax; c++)
             {
                 if (Columns[colIndexesInOrder[c]].Visible)
                 {
-                    sb2.Append(new string('-', colWidths[c - cMin]));
+                    horizontalLine.Append(new string('-', colWidths[c - cMin]));
 
                     if (isColDividers)
-                        sb2.Append('+');
+                        horizontalLine.Append('+');
                     else
-                        sb2.Append(spacer);
+                        horizontalLine.Append(spacer);
                 }
             }
 
-            sb2.Append(Environment.NewLine);
+            horizontalLine.Append(Environment.NewLine);
 
             //-------------------
             // create header
             //-------------------
 
             if (isColDividers)
-                sb.Append(sb2.ToString());
+                sb.Append(horizontalLine.ToString());
 
             sb.Append(rowNumberSpacer);
 
@@ -988,7 +988,7 @@ namespace DaldaTra.Controls.torvoTra
             }
 
             sb.Append(Environment.NewLine);
-            sb.Append(sb2.ToString());
+            sb.Append(horizontalLine.ToString());
 
             //-------------------
             // add rows
@@ -1018,34 +1018,34 @@ namespace DaldaTra.Controls.torvoTra
                     sb.Append(Environment.NewLine);
 
                     if (isRowDividers)
-                        sb.Append(sb2.ToString());
+                        sb.Append(horizontalLine.ToString());
                 }
             }
             else
             {
-                StringBuilder sb3;
+                StringBuilder linePrefix;
 
                 for (int r = rMin; r <= rMax; r++)
                 {
-                    sb4 = new StringBuilder[1];
-                    sb4[0] = new StringBuilder();
+                    rowLines = new StringBuilder[1];
+                    rowLines[0] = new StringBuilder();
 
                     //-------------------
                     // new row
                     //-------------------
 
-                    sb3 = new StringBuilder();
+                    linePrefix = new StringBuilder();
 
                     if (isRowNumbers)
                     {
                         sb.Append((r + 1).ToString(rowNumberFormat));
-                        sb3.Append(rowNumberSpacer);
+                        linePrefix.Append(rowNumberSpacer);
                     }
 
                     if (isColDividers)
                     {
-                        sb4[0].Append(spacer);
-                        sb3.Append(spacer);
+                        rowLines[0].Append(spacer);
+                        linePrefix.Append(spacer);
                     }
 
                     //-------------------
@@ -1062,15 +1062,15 @@ namespace DaldaTra.Controls.torvoTra
 
                             if (c > cMin)
                             {
-                                // This adds blank space for the previous column to sb3, the prefix
-                                // used by extra lines. Only a column with a width above zero
-                                // counts, so a hidden column leaves no gap.
+                                // This adds blank space for the previous column to linePrefix,
+                                // the prefix used by extra lines. Only a column with a width
+                                // above zero counts, so a hidden column leaves no gap.
                                 for (int d = c - cMin - 1; d >= 0; d--)
                                 {
                                     if (colWidths[d] > 0)
                                     {
-                                        sb3.Append(new string(' ', colWidths[d]));
-                                        sb3.Append(spacer);
+                                        linePrefix.Append(new string(' ', colWidths[d]));
+                                        linePrefix.Append(spacer);
                                         break;
                                     }
                                 }
@@ -1086,16 +1086,16 @@ namespace DaldaTra.Controls.torvoTra
                             // below. It then gives one full chunk and no tail.
                             if (value.Length < maxColWidth)
                             {
-                                sb4[0].Append(value.PadRight(colWidths[c - cMin]));
-                                sb4[0].Append(spacer);
+                                rowLines[0].Append(value.PadRight(colWidths[c - cMin]));
+                                rowLines[0].Append(spacer);
 
                                 // A short cell fills only the first line. Any extra lines already
                                 // opened by wrapped cells to its left get blank padding of the
                                 // same width.
-                                for (int i = 1; i <= sb4.Length - 1; i++)
+                                for (int i = 1; i <= rowLines.Length - 1; i++)
                                 {
-                                    sb4[i].Append(" ".PadRight(colWidths[c - cMin]));
-                                    sb4[i].Append(spacer);
+                                    rowLines[i].Append(" ".PadRight(colWidths[c - cMin]));
+                                    rowLines[i].Append(spacer);
                                 }
                             }
                             else
@@ -1110,18 +1110,18 @@ namespace DaldaTra.Controls.torvoTra
                                 {
                                     currentWidth++;
 
-                                    // sb4 holds one builder per printed line of this row. It grows
-                                    // the first time a cell needs more lines than any cell before
-                                    // it.
-                                    if (sb4.Length < currentWidth)
+                                    // rowLines holds one builder per printed line of this row. It
+                                    // grows the first time a cell needs more lines than any cell
+                                    // before it.
+                                    if (rowLines.Length < currentWidth)
                                     {
-                                        Array.Resize<StringBuilder>(ref sb4, currentWidth);
-                                        sb4[currentWidth - 1] = new StringBuilder();
-                                        sb4[currentWidth - 1].Append(sb3.ToString());
+                                        Array.Resize<StringBuilder>(ref rowLines, currentWidth);
+                                        rowLines[currentWidth - 1] = new StringBuilder();
+                                        rowLines[currentWidth - 1].Append(linePrefix.ToString());
                                     }
 
-                                    sb4[currentWidth - 1].Append(value.Substring((currentWidth - 1) * maxColWidth, maxColWidth));
-                                    sb4[currentWidth - 1].Append(spacer);
+                                    rowLines[currentWidth - 1].Append(value.Substring((currentWidth - 1) * maxColWidth, maxColWidth));
+                                    rowLines[currentWidth - 1].Append(spacer);
                                 }
 
                                 //-------------------
@@ -1132,28 +1132,28 @@ namespace DaldaTra.Controls.torvoTra
                                 {
                                     currentWidth++;
 
-                                    if (sb4.Length < currentWidth)
+                                    if (rowLines.Length < currentWidth)
                                     {
-                                        // Each extra line of a wrapped cell starts from sb3, so
-                                        // columns left of this cell keep their place in the new
+                                        // Each extra line of a wrapped cell starts from linePrefix,
+                                        // so columns left of this cell keep their place in the new
                                         // line.
-                                        Array.Resize<StringBuilder>(ref sb4, currentWidth);
-                                        sb4[currentWidth - 1] = new StringBuilder();
-                                        sb4[currentWidth - 1].Append(sb3.ToString());
+                                        Array.Resize<StringBuilder>(ref rowLines, currentWidth);
+                                        rowLines[currentWidth - 1] = new StringBuilder();
+                                        rowLines[currentWidth - 1].Append(linePrefix.ToString());
                                     }
 
-                                    sb4[currentWidth - 1].Append(value.Substring((currentWidth - 1) * maxColWidth).PadRight(colWidths[c - cMin]));
-                                    sb4[currentWidth - 1].Append(spacer);
+                                    rowLines[currentWidth - 1].Append(value.Substring((currentWidth - 1) * maxColWidth).PadRight(colWidths[c - cMin]));
+                                    rowLines[currentWidth - 1].Append(spacer);
                                 }
 
                                 //-------------------
                                 // add cell data
                                 //-------------------
 
-                                for (int i = currentWidth; i <= sb4.Length - 1; i++)
+                                for (int i = currentWidth; i <= rowLines.Length - 1; i++)
                                 {
-                                    sb4[i].Append(new string(' ', colWidths[c - cMin]));
-                                    sb4[i].Append(spacer);
+                                    rowLines[i].Append(new string(' ', colWidths[c - cMin]));
+                                    rowLines[i].Append(spacer);
                                 }
                             }
                         }
@@ -1163,14 +1163,14 @@ namespace DaldaTra.Controls.torvoTra
                     // copy to stringbuilder
                     //-------------------
 
-                    for (int i = 0; i <= sb4.Length - 1; i++)
+                    for (int i = 0; i <= rowLines.Length - 1; i++)
                     {
-                        sb.Append(sb4[i].ToString());
+                        sb.Append(rowLines[i].ToString());
                         sb.Append(Environment.NewLine);
                     }
 
                     if (isRowDividers)
-                        sb.Append(sb2.ToString());
+                        sb.Append(horizontalLine.ToString());
                 }
             }
 
