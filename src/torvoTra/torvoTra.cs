@@ -554,10 +554,10 @@ namespace DaldaTra.Controls.torvoTra
         {
             if (type.ToString() == "System.DateTime")
                 return string.Format("'{0}'",
-                    ((DateTime)CurrentCell.Value).ToString("yyyy-MM-dd HH:mm:ss.fff"));
+                    ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff"));
             else
                 return string.Format("'{0}'",
-                    CurrentCell.Value.ToString().Trim().Replace("'", "''"));
+                    value.ToString().Trim().Replace("'", "''"));
         }
 
         /// <summary>
