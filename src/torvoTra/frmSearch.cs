@@ -26,7 +26,7 @@ namespace DaldaTra.Controls.torvoTra
 			_dgv = dgv;
 			if (_dgv.CurrentCell != null && _dgv.CurrentCell.Value != null && _dgv.CurrentCell.Value.ToString().Trim().Length > 0)
 			{
-				this.cboFindWhat.Text = (string)(_dgv.CurrentCell.Value.ToString().Trim());
+				this.cboFindWhat.Text = _dgv.CurrentCell.Value.ToString().Trim();
 			}
 			this.Text = "Find in " + title;
 		}
