@@ -259,9 +259,9 @@ namespace DaldaTra.Controls.torvoTra
             if (blnIsMoveAll == true)
             {
                 // move all items from lvwSource to tempList
-                for (int lngCounter = lvwSource.Items.Count - 1; lngCounter >= 0; lngCounter += -1)
+                for (int intCounter = lvwSource.Items.Count - 1; intCounter >= 0; intCounter += -1)
                 {
-                    lvwItem = lvwSource.Items[lngCounter];
+                    lvwItem = lvwSource.Items[intCounter];
                     // An item can belong to only one ListView, so it is taken out of the source
                     // before it is added to tempList or the target.
                     lvwSource.Items.Remove(lvwItem);
@@ -273,13 +273,13 @@ namespace DaldaTra.Controls.torvoTra
             else
             {
                 // move selected items from lvwSource to tempList
-                for (int lngCounter = lvwSource.SelectedItems.Count - 1; lngCounter >= 0; lngCounter += -1)
+                for (int intCounter = lvwSource.SelectedItems.Count - 1; intCounter >= 0; intCounter += -1)
                 {
                     // SelectedItems is in index order and is walked from the end, so removing an
                     // item never shifts the index of one still to be read. When the loop ends,
                     // intInsertAt holds the lowest original index among the moved items; for
                     // example, selected items at 1 and 4 leave intInsertAt at 1.
-                    lvwItem = lvwSource.SelectedItems[lngCounter];
+                    lvwItem = lvwSource.SelectedItems[intCounter];
                     intInsertAt = lvwItem.Index;
                     lvwSource.Items.Remove(lvwItem);
                     tempList.Items.Add(lvwItem);
@@ -305,13 +305,13 @@ namespace DaldaTra.Controls.torvoTra
             }
 
             // insert items from tempList to lvwTarget
-            for (int lngCounter = tempList.Items.Count - 1; lngCounter >= 0; lngCounter += -1)
+            for (int intCounter = tempList.Items.Count - 1; intCounter >= 0; intCounter += -1)
             {
                 // tempList holds the items in reverse order, and reading it from the end restores
                 // their original order. For example, moving A and C gives tempList C, A; A is
                 // inserted first, then C after it, because intTargetIndex advances after each
                 // insert.
-                lvwItem = tempList.Items[lngCounter];
+                lvwItem = tempList.Items[intCounter];
                 tempList.Items.Remove(lvwItem);
 
                 if (intTargetIndex < 0)
@@ -846,9 +846,9 @@ namespace DaldaTra.Controls.torvoTra
                 //--- works without this - but let's be re-entrant with vs.net designer 
                 ListView tmpListView = (ListView)sender;
 
-                for (int lngCounter = 0; lngCounter <= tmpListView.Items.Count - 1; lngCounter++)
+                for (int intCounter = 0; intCounter <= tmpListView.Items.Count - 1; intCounter++)
                 {
-                    tmpListView.Items[lngCounter].Selected = true;
+                    tmpListView.Items[intCounter].Selected = true;
                 }
 
                 return;
