@@ -305,7 +305,7 @@ namespace DaldaTra.Controls.torvoTra
 			this.nudFixedWidthColumnSpacing = new System.Windows.Forms.NumericUpDown();
 			this.lblFixedWidthColumnSpacing = new System.Windows.Forms.Label();
 			this.pnlHTML = new System.Windows.Forms.Panel();
-			this.label1 = new System.Windows.Forms.Label();
+			this.lblHtmlFontSize = new System.Windows.Forms.Label();
 			this.nudHtmlFontSize = new System.Windows.Forms.NumericUpDown();
 			this.lblDescription = new System.Windows.Forms.Label();
 			((System.ComponentModel.ISupportInitialize)(this.nudFixedWidthWrapLength)).BeginInit();
@@ -483,21 +483,21 @@ namespace DaldaTra.Controls.torvoTra
 			// 
 			// pnlHTML
 			// 
-			this.pnlHTML.Controls.Add(this.label1);
+			this.pnlHTML.Controls.Add(this.lblHtmlFontSize);
 			this.pnlHTML.Controls.Add(this.nudHtmlFontSize);
 			this.pnlHTML.Location = new System.Drawing.Point(187, 21);
 			this.pnlHTML.Name = "pnlHTML";
 			this.pnlHTML.Size = new System.Drawing.Size(234, 160);
 			this.pnlHTML.TabIndex = 1;
 			// 
-			// label1
+			// lblHtmlFontSize
 			// 
-			this.label1.AutoSize = true;
-			this.label1.Location = new System.Drawing.Point(11, 11);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(70, 16);
-			this.label1.TabIndex = 0;
-			this.label1.Text = "Font &Size";
+			this.lblHtmlFontSize.AutoSize = true;
+			this.lblHtmlFontSize.Location = new System.Drawing.Point(11, 11);
+			this.lblHtmlFontSize.Name = "lblHtmlFontSize";
+			this.lblHtmlFontSize.Size = new System.Drawing.Size(70, 16);
+			this.lblHtmlFontSize.TabIndex = 0;
+			this.lblHtmlFontSize.Text = "Font &Size";
 			// 
 			// nudHtmlFontSize
 			// 
@@ -569,7 +569,7 @@ namespace DaldaTra.Controls.torvoTra
 		private System.Windows.Forms.Panel pnlFixedWidth;
 		private System.Windows.Forms.Panel pnlHTML;
 		private System.Windows.Forms.Label lblDescription;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblHtmlFontSize;
 		private System.Windows.Forms.NumericUpDown nudHtmlFontSize;
 		private System.Windows.Forms.RadioButton optCommaDelimited;
 		internal System.Windows.Forms.NumericUpDown nudFixedWidthColumnSpacing;
