@@ -973,8 +973,8 @@ namespace DaldaTra.Controls.torvoTra
 		internal System.Windows.Forms.Button cmdCancel;
 		private System.Windows.Forms.TextBox txtFilter;
 		private System.Windows.Forms.LinkLabel lnkMSDNRowFilter;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.Label lblFilter;
+		private System.Windows.Forms.Label lblColumnSelection;
 		private System.Windows.Forms.Label lblInstructions;
 		private System.Windows.Forms.Label lblSort;
 		private System.Windows.Forms.TextBox txtSort;
@@ -982,14 +982,14 @@ namespace DaldaTra.Controls.torvoTra
 		private System.Windows.Forms.TabPage tpgSortFilter;
 		private System.Windows.Forms.TabPage tpgFormat;
 		private System.Windows.Forms.DataGridView dgvFormatting;
-		private System.Windows.Forms.Panel panel1;
+		private System.Windows.Forms.Panel pnlFormatOptions;
 		private System.Windows.Forms.LinkLabel linkMSDNStandardNumberFormats;
 		private System.Windows.Forms.LinkLabel linkMSDNCustomNumberFormats;
 		private System.Windows.Forms.LinkLabel linkMSDNStandardDateTimeFormats;
 		private System.Windows.Forms.LinkLabel linkMSDNCustomDateTimeFormats;
 		private System.Windows.Forms.TextBox txtDisplayNullValuesAs;
 		private System.Windows.Forms.Label lblDisplayNullValuesAs;
-		private System.Windows.Forms.Label label3;
+		private System.Windows.Forms.Label lblOptionsNote;
 		private System.Windows.Forms.LinkLabel lnkMSDNRowSort;
 
         [System.Diagnostics.DebuggerStepThrough()]
@@ -1010,8 +1010,8 @@ namespace DaldaTra.Controls.torvoTra
             this.cmdCancel = new System.Windows.Forms.Button();
             this.txtFilter = new System.Windows.Forms.TextBox();
             this.lnkMSDNRowFilter = new System.Windows.Forms.LinkLabel();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lblFilter = new System.Windows.Forms.Label();
+            this.lblColumnSelection = new System.Windows.Forms.Label();
             this.lblInstructions = new System.Windows.Forms.Label();
             this.lblSort = new System.Windows.Forms.Label();
             this.txtSort = new System.Windows.Forms.TextBox();
@@ -1020,8 +1020,8 @@ namespace DaldaTra.Controls.torvoTra
             this.lnkMSDNRowSort = new System.Windows.Forms.LinkLabel();
             this.tpgFormat = new System.Windows.Forms.TabPage();
             this.dgvFormatting = new System.Windows.Forms.DataGridView();
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.label3 = new System.Windows.Forms.Label();
+            this.pnlFormatOptions = new System.Windows.Forms.Panel();
+            this.lblOptionsNote = new System.Windows.Forms.Label();
             this.txtDisplayNullValuesAs = new System.Windows.Forms.TextBox();
             this.lblDisplayNullValuesAs = new System.Windows.Forms.Label();
             this.linkMSDNStandardNumberFormats = new System.Windows.Forms.LinkLabel();
@@ -1033,7 +1033,7 @@ namespace DaldaTra.Controls.torvoTra
             this.tpgSortFilter.SuspendLayout();
             this.tpgFormat.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dgvFormatting)).BeginInit();
-            this.panel1.SuspendLayout();
+            this.pnlFormatOptions.SuspendLayout();
             this.SuspendLayout();
             // 
             // pnlButtons
@@ -1188,28 +1188,28 @@ namespace DaldaTra.Controls.torvoTra
             this.lnkMSDNRowFilter.Visible = false;
             this.lnkMSDNRowFilter.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkMSDNRowFilter_LinkClicked);
             // 
-            // label1
+            // lblFilter
             // 
-            this.label1.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | (System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
-            this.label1.AutoSize = true;
-            this.label1.BackColor = System.Drawing.Color.Yellow;
-            this.label1.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Bold);
-            this.label1.Location = new System.Drawing.Point(6, 325);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(115, 13);
-            this.label1.TabIndex = 7;
-            this.label1.Text = "Row Filter String";
-            this.label1.Visible = false;
+            this.lblFilter.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | (System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.lblFilter.AutoSize = true;
+            this.lblFilter.BackColor = System.Drawing.Color.Yellow;
+            this.lblFilter.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Bold);
+            this.lblFilter.Location = new System.Drawing.Point(6, 325);
+            this.lblFilter.Name = "lblFilter";
+            this.lblFilter.Size = new System.Drawing.Size(115, 13);
+            this.lblFilter.TabIndex = 7;
+            this.lblFilter.Text = "Row Filter String";
+            this.lblFilter.Visible = false;
             // 
-            // label2
+            // lblColumnSelection
             // 
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Bold);
-            this.label2.Location = new System.Drawing.Point(6, 3);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(194, 13);
-            this.label2.TabIndex = 0;
-            this.label2.Text = "Column Selection && Ordering";
+            this.lblColumnSelection.AutoSize = true;
+            this.lblColumnSelection.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Bold);
+            this.lblColumnSelection.Location = new System.Drawing.Point(6, 3);
+            this.lblColumnSelection.Name = "lblColumnSelection";
+            this.lblColumnSelection.Size = new System.Drawing.Size(194, 13);
+            this.lblColumnSelection.TabIndex = 0;
+            this.lblColumnSelection.Text = "Column Selection && Ordering";
             // 
             // lblInstructions
             // 
@@ -1267,10 +1267,10 @@ namespace DaldaTra.Controls.torvoTra
             this.tpgSortFilter.Controls.Add(this.lvwSelected);
             this.tpgSortFilter.Controls.Add(this.lvwUnselected);
             this.tpgSortFilter.Controls.Add(this.lnkMSDNRowSort);
-            this.tpgSortFilter.Controls.Add(this.label1);
+            this.tpgSortFilter.Controls.Add(this.lblFilter);
             this.tpgSortFilter.Controls.Add(this.lblInstructions);
             this.tpgSortFilter.Controls.Add(this.txtSort);
-            this.tpgSortFilter.Controls.Add(this.label2);
+            this.tpgSortFilter.Controls.Add(this.lblColumnSelection);
             this.tpgSortFilter.Controls.Add(this.txtFilter);
             this.tpgSortFilter.Controls.Add(this.lblSelected);
             this.tpgSortFilter.Controls.Add(this.pnlButtons);
@@ -1302,7 +1302,7 @@ namespace DaldaTra.Controls.torvoTra
             // tpgFormat
             // 
             this.tpgFormat.Controls.Add(this.dgvFormatting);
-            this.tpgFormat.Controls.Add(this.panel1);
+            this.tpgFormat.Controls.Add(this.pnlFormatOptions);
             this.tpgFormat.Location = new System.Drawing.Point(4, 22);
             this.tpgFormat.Name = "tpgFormat";
             this.tpgFormat.Padding = new System.Windows.Forms.Padding(3);
@@ -1321,31 +1321,31 @@ namespace DaldaTra.Controls.torvoTra
             this.dgvFormatting.TabIndex = 0;
             this.dgvFormatting.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgvFormatting_KeyDown);
             // 
-            // panel1
+            // pnlFormatOptions
             // 
-            this.panel1.Controls.Add(this.label3);
-            this.panel1.Controls.Add(this.txtDisplayNullValuesAs);
-            this.panel1.Controls.Add(this.lblDisplayNullValuesAs);
-            this.panel1.Controls.Add(this.linkMSDNStandardNumberFormats);
-            this.panel1.Controls.Add(this.linkMSDNCustomNumberFormats);
-            this.panel1.Controls.Add(this.linkMSDNStandardDateTimeFormats);
-            this.panel1.Controls.Add(this.linkMSDNCustomDateTimeFormats);
-            this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panel1.Location = new System.Drawing.Point(3, 360);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(524, 90);
-            this.panel1.TabIndex = 1;
+            this.pnlFormatOptions.Controls.Add(this.lblOptionsNote);
+            this.pnlFormatOptions.Controls.Add(this.txtDisplayNullValuesAs);
+            this.pnlFormatOptions.Controls.Add(this.lblDisplayNullValuesAs);
+            this.pnlFormatOptions.Controls.Add(this.linkMSDNStandardNumberFormats);
+            this.pnlFormatOptions.Controls.Add(this.linkMSDNCustomNumberFormats);
+            this.pnlFormatOptions.Controls.Add(this.linkMSDNStandardDateTimeFormats);
+            this.pnlFormatOptions.Controls.Add(this.linkMSDNCustomDateTimeFormats);
+            this.pnlFormatOptions.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.pnlFormatOptions.Location = new System.Drawing.Point(3, 360);
+            this.pnlFormatOptions.Name = "pnlFormatOptions";
+            this.pnlFormatOptions.Size = new System.Drawing.Size(524, 90);
+            this.pnlFormatOptions.TabIndex = 1;
             // 
-            // label3
+            // lblOptionsNote
             // 
-            this.label3.AutoSize = true;
-            this.label3.Font = new System.Drawing.Font("Verdana", 8.25F);
-            this.label3.ForeColor = System.Drawing.SystemColors.ControlDark;
-            this.label3.Location = new System.Drawing.Point(288, 7);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(210, 39);
-            this.label3.TabIndex = 6;
-            this.label3.Text = "Note - Use Options form to \r\npermanently change formatting \r\nselections.  (menu" +
+            this.lblOptionsNote.AutoSize = true;
+            this.lblOptionsNote.Font = new System.Drawing.Font("Verdana", 8.25F);
+            this.lblOptionsNote.ForeColor = System.Drawing.SystemColors.ControlDark;
+            this.lblOptionsNote.Location = new System.Drawing.Point(288, 7);
+            this.lblOptionsNote.Name = "lblOptionsNote";
+            this.lblOptionsNote.Size = new System.Drawing.Size(210, 39);
+            this.lblOptionsNote.TabIndex = 6;
+            this.lblOptionsNote.Text = "Note - Use Options form to \r\npermanently change formatting \r\nselections.  (menu" +
                 " Tools > Options)\r\n";
             // 
             // txtDisplayNullValuesAs
@@ -1437,8 +1437,8 @@ namespace DaldaTra.Controls.torvoTra
             this.tpgSortFilter.PerformLayout();
             this.tpgFormat.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dgvFormatting)).EndInit();
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.pnlFormatOptions.ResumeLayout(false);
+            this.pnlFormatOptions.PerformLayout();
             this.ResumeLayout(false);
 
 		}
