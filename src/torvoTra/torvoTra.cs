@@ -498,8 +498,6 @@ namespace DaldaTra.Controls.torvoTra
             if (DataSource == null)
                 return;
 
-            DataTable dataSource = DataSource;
-
             using (Bitmap b = new Bitmap(1, 1,
                 PixelFormat.Format32bppArgb))
             {
@@ -1489,8 +1487,6 @@ namespace DaldaTra.Controls.torvoTra
                 == Keys.Shift);
             bool isControlPressed = ((ModifierKeys & Keys.Control)
                 == Keys.Control);
-            bool isAltPressed = ((ModifierKeys & Keys.Alt)
-                == Keys.Alt);
 
             // Shift+Space selects the current column and Ctrl+Space selects the current row. Both
             // switch the selection mode first, because a whole column or row can only be selected
